@@ -91,12 +91,16 @@ namespace RedisAdmin
             {
                 configurationOptions.Ssl=true;
                 // None lets the platform pick the protocol. Validation accepts only certificates
-                // that have no policy errors.
+                // that have no policy errors, or, with a CA file, those that CA issued.
                 configurationOptions.SslProtocols = SslProtocols.None; 
                 configurationOptions.CertificateValidation += (sender,certificate,chain,errors)=>
                 {
                     return errors == SslPolicyErrors.None;
                 };
+                if (!string.IsNullOrWhiteSpace(sslConfig.CaCertPath))
+                {
+                    configurationOptions.TrustIssuer(sslConfig.CaCertPath);
+                }
                 
                 if (!string.IsNullOrWhiteSpace(sslConfig.ClientPfxPath))
                 {
@@ -275,9 +279,8 @@ namespace RedisAdmin
                     }
                 }
             }
-            // An empty command returns a null task, not a task holding null. Callers that await it
-            // directly will then throw, so only Execute and the script helpers guard against this.
-            return null;
+            // An empty command returns a task holding null, which the callers check for.
+            return Task.FromResult<RedisResult>(null);
         }
 
         /// <summary>
@@ -506,19 +509,11 @@ namespace RedisAdmin
         public List<Int64> KeySize(Int32 dbNumber, List<Key> keys)
         {
             List<Int64> result = new List<long>();
-            IServer server;
-            if (!string.IsNullOrEmpty(this._serviceName))
-            {
-                server = this._redis.GetServer(MasterEndPoint);
-            }
-            else
-            {
-                server = this._redis.GetServer(this._host, this._port);
-            }
+            IDatabase idb = _redis.GetDatabase(dbNumber);
             
             foreach (var key in keys)
             {
-                RedisResult redisResult = server.Execute("MEMORY", "USAGE", key.Name);
+                RedisResult redisResult = idb.Execute("MEMORY", "USAGE", key.Name);
 
                 // An error reply, for example for a missing key or an unsupported command, gives
                 // -1 for that key.
@@ -538,19 +533,11 @@ namespace RedisAdmin
         public List<String> KeysEncoding(Int32 dbNumber, List<Key> keys)
         {
             List<String> result = new List<String>();
-            IServer server;
-            if (!string.IsNullOrEmpty(this._serviceName))
-            {
-                server = this._redis.GetServer(MasterEndPoint);
-            }
-            else
-            {
-                server = this._redis.GetServer(this._host, this._port);
-            }
+            IDatabase idb = _redis.GetDatabase(dbNumber);
             
             foreach (var key in keys)
             {
-                RedisResult redisResult = server.Execute("OBJECT", "ENCODING", key.Name);
+                RedisResult redisResult = idb.Execute("OBJECT", "ENCODING", key.Name);
 
                 if (redisResult.Resp2Type != ResultType.Error)
                 {
@@ -781,8 +768,7 @@ namespace RedisAdmin
 
         public Boolean SetItemExist(Int32 dbNumber, byte[] key, byte[] setItem)
         {            
-            // The item is used as a glob match pattern, so wildcard bytes can match other members.
-            if (_redis.GetDatabase(dbNumber).SetScan(key, setItem, 250).Any())
+            if (_redis.GetDatabase(dbNumber).SetContains(key, setItem))
             {
                 return true;
             }
@@ -791,7 +777,7 @@ namespace RedisAdmin
 
         public Boolean ZSetItemExist(Int32 dbNumber, byte[] key, byte[] zsetItem)
         {
-            if (_redis.GetDatabase(dbNumber).SortedSetScan(key, zsetItem, 250).Any())
+            if (_redis.GetDatabase(dbNumber).SortedSetScore(key, zsetItem).HasValue)
             {
                 return true;
             }
@@ -881,7 +867,7 @@ namespace RedisAdmin
             foreach (var task in tasks)
             {
                 RedisType redisType = task.Result;
-                outKeys[i].Type=redisType;
+                outKeys[i].Type=(KeyType)redisType;
                 i++;
             }
             
@@ -1199,11 +1185,9 @@ namespace RedisAdmin
             {
                 IDatabase idb = _redis.GetDatabase(dbNumber);
 
-                // The existence check uses the new value as a scan match pattern, so glob
-                // characters in it can report a false conflict.
                 if (newValue.Length > 0)
                 {
-                    var result = idb.SortedSetScan(key, newValue, 250).Any();
+                    var result = idb.SortedSetScore(key, newValue).HasValue;
                     if (result)
                     {
                         return false;
@@ -1405,9 +1389,9 @@ namespace RedisAdmin
                 }
             }
 
-            // The hash text is sent as its UTF-8 bytes, which the library treats as a SHA to run
-            // instead of a script body.
-            RedisResult redisResult = idb.ScriptEvaluate(Encoding.UTF8.GetBytes(hash), redisKeys, redisValues);
+            // The hex text is sent as the 20 bytes of the SHA-1, which the library runs as a loaded
+            // script instead of a script body.
+            RedisResult redisResult = idb.ScriptEvaluate(Convert.FromHexString(hash), redisKeys, redisValues);
             StringBuilder sb = new StringBuilder();
             if (redisResult != null)
             {
@@ -1431,8 +1415,8 @@ namespace RedisAdmin
             {
                 while (true)
                 {
-                    // The loop ends only by cancellation. The finally block then drops every
-                    // subscription on this multiplexer, not just this channel.
+                    // The loop ends only by cancellation. The finally block then drops this
+                    // subscription alone; others on this multiplexer keep receiving.
                     if (token.IsCancellationRequested)
                     {
                         break;
@@ -1454,7 +1438,7 @@ namespace RedisAdmin
             }
             finally
             {
-                await subscriber.UnsubscribeAllAsync();
+                await channelMessageQueue.UnsubscribeAsync();
             }
         }
 

@@ -13,7 +13,7 @@ public interface IAdmin : IDisposable
 
     Task<string> Execute(string command);
 
-    Task<(long maxlen, long slowerThan)> GetSlowLogConfig();
+    Task<(long SlowLogMaxLen, long SlowLogLogSlowerThan)> GetSlowLogConfig();
 
     Task<List<SlowLog>> GetSlowLogs(int count = 0);
 
