@@ -208,7 +208,9 @@ namespace CompiledAvaloniaXaml
         public static global::Avalonia.Styling.Styles BuildIconFileTextBoxStyles(IServiceProvider serviceProvider)
         {
             var styles = new global::Avalonia.Styling.Styles();
-            PopulateIconFileTextBoxStyles(serviceProvider, styles);
+            // The deferred builders need a root object, which a root service provider lacks, and
+            // the file icon resource is looked up through these styles.
+            PopulateIconFileTextBoxStyles(CreateContext(serviceProvider, styles, styles, "avares://Styles.Avalonia/Styles/TextBox/IconFileTextBoxStyle.axaml"), styles);
             return styles;
         }
     }
