@@ -59,6 +59,7 @@ pids+=($!)
 ready() { for _ in $(seq 100); do "$@" ping 2>/dev/null | grep -q PONG && return 0; sleep 0.1; done; "$@" ping; }
 for port in $REDIS_PORT $REDIS_SENTINEL_PORT 17001 17002 17003; do ready redis-cli -p $port; done
 ready redis-cli --tls --cacert "$work/ca.crt" -p $REDIS_TLS_PORT
+ready redis-cli --tls --cacert "$work/ca.crt" --cert "$work/client.crt" --key "$work/client.key" -p $REDIS_MTLS_PORT
 redis-cli --cluster create "${nodes[@]}" --cluster-yes >/dev/null
 for _ in $(seq 100); do
     redis-cli -p 17001 cluster info | grep -q cluster_state:ok && break

@@ -1,6 +1,5 @@
 using System;
 using Avalonia.Controls;
-using Avalonia.Controls.Presenters;
 namespace CompiledAvaloniaXaml
 {
     /// <summary>
@@ -19,8 +18,7 @@ namespace CompiledAvaloniaXaml
     {
         public static object Build(IServiceProvider serviceProvider)
         {
-            var items = XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "PART_ItemsPresenter", new ItemsPresenter()), ItemsPresenter.ItemsPanelProperty);
-            return XamlIlContext.TemplateBound(new Border { Child = new ScrollViewer { Content = items } }, Border.BackgroundProperty, Border.BorderBrushProperty, Border.BorderThicknessProperty, Border.PaddingProperty);
+            return MenuTemplateClosure.BoundBorder(new ScrollViewer { Content = MenuTemplateClosure.Items(serviceProvider) });
         }
     }
 }

@@ -23,8 +23,23 @@ namespace CompiledAvaloniaXaml
     {
         public static object Build(IServiceProvider serviceProvider)
         {
-            var items = XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "PART_ItemsPresenter", new ItemsPresenter()), ItemsPresenter.ItemsPanelProperty);
-            return XamlIlContext.TemplateBound(new Border { Child = items }, Border.BackgroundProperty, Border.BorderBrushProperty, Border.BorderThicknessProperty, Border.PaddingProperty);
+            return BoundBorder(Items(serviceProvider));
+        }
+
+        /// <summary>
+        /// The items presenter of a menu template, laid out by the menu's items panel.
+        /// </summary>
+        public static ItemsPresenter Items(IServiceProvider serviceProvider)
+        {
+            return XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "PART_ItemsPresenter", new ItemsPresenter()), ItemsPresenter.ItemsPanelProperty);
+        }
+
+        /// <summary>
+        /// A border bound to the menu's background, border brush, border thickness and padding.
+        /// </summary>
+        public static Border BoundBorder(Control child)
+        {
+            return XamlIlContext.TemplateBound(new Border { Child = child }, Border.BackgroundProperty, Border.BorderBrushProperty, Border.BorderThicknessProperty, Border.PaddingProperty);
         }
     }
 
