@@ -279,7 +279,8 @@ namespace RedisAdmin
                     }
                 }
             }
-            // An empty command returns a task holding null, which the callers check for.
+            // An empty command gives a task holding null, for which Execute and the script helpers
+            // print nothing.
             return Task.FromResult<RedisResult>(null);
         }
 

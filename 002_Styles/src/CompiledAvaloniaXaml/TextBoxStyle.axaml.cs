@@ -9,7 +9,8 @@ using Avalonia.Styling;
 namespace CompiledAvaloniaXaml
 {
     /// <summary>
-    /// The text box style file's resources; its includes look nothing up here.
+    /// The text box style file's resources; nothing looks them up, as the file box keeps its icon
+    /// resource in its own styles.
     /// </summary>
     internal sealed class TextBoxResources : ResourceDictionary
     {
