@@ -26,8 +26,7 @@ namespace CompiledAvaloniaXaml
         {
             var checkMark = XamlIlContext.Named(serviceProvider, "checkMark", new Path { Data = Geometry.Parse("M 0,5 L 2,3 L 4,5 L 8,1 L 10,3 L 4,9 Z"), Stretch = Stretch.Uniform, Margin = new Thickness(3) });
             var border = XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "border", new Border { Width = 16, Height = 16, Child = checkMark }), Border.BackgroundProperty, Border.BorderBrushProperty, Border.BorderThicknessProperty, Border.CornerRadiusProperty);
-            var content = XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "PART_ContentPresenter", new ContentPresenter()), ContentPresenter.ContentTemplateProperty, ContentPresenter.PaddingProperty, ContentPresenter.HorizontalContentAlignmentProperty, ContentPresenter.VerticalContentAlignmentProperty);
-            content[!ContentPresenter.ContentProperty] = new global::Avalonia.Data.TemplateBinding(ContentControl.ContentProperty);
+            var content = XamlIlContext.ContentPart(serviceProvider, ContentPresenter.ContentTemplateProperty, ContentPresenter.PaddingProperty, ContentPresenter.HorizontalContentAlignmentProperty, ContentPresenter.VerticalContentAlignmentProperty);
             Grid.SetColumn(content, 1);
             return new Grid { ColumnDefinitions = new ColumnDefinitions("Auto,*"), Background = Brushes.Transparent, Children = { border, content } };
         }

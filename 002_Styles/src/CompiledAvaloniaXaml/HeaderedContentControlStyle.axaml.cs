@@ -25,8 +25,7 @@ namespace CompiledAvaloniaXaml
             header[!ContentPresenter.ContentProperty] = new TemplateBinding(HeaderedContentControl.HeaderProperty);
             header[!ContentPresenter.ContentTemplateProperty] = new TemplateBinding(HeaderedContentControl.HeaderTemplateProperty);
             DockPanel.SetDock(header, Dock.Top);
-            var content = XamlIlContext.TemplateBound(XamlIlContext.Named(serviceProvider, "PART_ContentPresenter", new ContentPresenter()), ContentPresenter.ContentTemplateProperty, ContentPresenter.PaddingProperty);
-            content[!ContentPresenter.ContentProperty] = new TemplateBinding(ContentControl.ContentProperty);
+            var content = XamlIlContext.ContentPart(serviceProvider, ContentPresenter.ContentTemplateProperty, ContentPresenter.PaddingProperty);
             return XamlIlContext.TemplateBound(new Border { Child = new DockPanel { Children = { header, content } } }, Border.BackgroundProperty, Border.BorderBrushProperty, Border.BorderThicknessProperty);
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Presenters;
 using Avalonia.Data;
 using Avalonia.Markup.Xaml;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
@@ -76,6 +77,17 @@ namespace CompiledAvaloniaXaml
             control.Name = name;
             ((INameScope)serviceProvider.GetService(typeof(INameScope))!).Register(name, control);
             return control;
+        }
+
+        /// <summary>
+        /// The content presenter of a content control's template, showing the control's content
+        /// with the given properties of the control bound as well.
+        /// </summary>
+        public static ContentPresenter ContentPart(IServiceProvider serviceProvider, params AvaloniaProperty[] properties)
+        {
+            var content = TemplateBound(Named(serviceProvider, "PART_ContentPresenter", new ContentPresenter()), properties);
+            content[!ContentPresenter.ContentProperty] = new TemplateBinding(ContentControl.ContentProperty);
+            return content;
         }
 
         /// <summary>
