@@ -29,7 +29,7 @@ public class ConverterTests
     }
 
     [AvaloniaFact]
-    public void Enum_converters_check_radio_buttons_and_check_boxes_and_write_back_only_when_checked()
+    public void Enum_converters_check_radio_buttons_and_check_boxes_and_write_back_the_parameter_when_it_is_chosen()
     {
         var source = new Border { HorizontalAlignment = HorizontalAlignment.Right };
         var left = Bound(new RadioButton(), source, Layoutable.HorizontalAlignmentProperty, new EnumConverter(), HorizontalAlignment.Left);
@@ -44,7 +44,7 @@ public class ConverterTests
         Assert.Equal((true, HorizontalAlignment.Left), (notLeft.IsChecked, source.HorizontalAlignment));
         Click(window, right);
         Click(window, notLeft);
-        Assert.Equal((false, HorizontalAlignment.Right), (notLeft.IsChecked, source.HorizontalAlignment));
+        Assert.Equal((false, HorizontalAlignment.Left, true), (notLeft.IsChecked, source.HorizontalAlignment, left.IsChecked));
     }
 
     [AvaloniaFact]
@@ -72,6 +72,19 @@ public class ConverterTests
         Assert.Equal(DateTimeOffset.FromUnixTimeMilliseconds(86_401_500).LocalDateTime.ToString("yyyy-MM-dd HH:mm:ss.f"), Shown(new DateTimeConverter(), 86_401_500L, "yyyy-MM-dd HH:mm:ss.f"));
         Assert.Equal(dateTime.ToString("yyyy/MM/dd HH:mm:ss zzz"), Shown(new DateTimeConverter(), dateTime));
         Assert.Equal(("-", "-"), (Shown(new DateTimeConverter(), -1L), Shown(new DateTimeConverter(), 5)));
+        // 2026-07-01 00:00 UTC is 02:00 in Berlin's summer time, though Berlin was UTC+1 at the epoch.
+        string? zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Berlin");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Assert.Equal("02", Shown(new DateTimeConverter(), 1_782_864_000_000L, "HH"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
         Assert.Equal((1.5).ToString("F2") + "KB", Shown(new SizeConverter(), 1536));
         Assert.Equal(("512B", "Infinity"), (Shown(new SizeConverter(), "512"), Shown(new SizeConverter(), Math.Pow(1024, 5))));
         Assert.Null(Shown(new SizeConverter(), "big"));

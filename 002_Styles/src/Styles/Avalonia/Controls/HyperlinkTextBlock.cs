@@ -39,7 +39,7 @@ public class HyperlinkTextBlock : TextBlock
 
     public string? Alias
     {
-        get => Text;
+        get => _alias;
         set
         {
             SetAndRaise(AliasProperty, ref _alias, value);

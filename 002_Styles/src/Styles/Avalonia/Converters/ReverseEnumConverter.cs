@@ -22,8 +22,9 @@ public class ReverseEnumConverter : IValueConverter
 
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
     {
-        // Only a true value writes the parameter back; anything else leaves the source unchanged.
-        if (value is bool enable && enable)
+        // Only a false value writes the parameter back, since false shows the value equals it;
+        // anything else leaves the source unchanged.
+        if (value is bool enable && !enable)
         {
             return parameter;
         }
