@@ -1051,8 +1051,8 @@ namespace RedisAdmin
 
             bool minInclusive = true;
             // A leading "(" marks an exclusive start. The range is still read inclusively and its
-            // first entry is dropped, so an exclusive page can return one entry fewer than
-            // pageSize.
+            // first entry is dropped when it is the cursor's own, so an exclusive page can return
+            // one entry fewer than pageSize.
             if (cursor.StartsWith("("))
             {
                 cursor = cursor.Substring(1);
@@ -1062,7 +1062,7 @@ namespace RedisAdmin
 
             for (var i = 0; i < result.Length; i++)
             {
-                if (!minInclusive && i==0)
+                if (!minInclusive && i==0 && result[i].Id == cursor)
                 {
                     continue;
                 }

@@ -99,6 +99,7 @@ public class AdminTests : IDisposable
     [InlineData("set k \"a b", "ERR grammatical error\n")]
     [InlineData("set k 'a b", "ERR grammatical error\n")]
     [InlineData("", "")]
+    [InlineData("   ", "")]
     public async Task Execute_answers_bad_and_empty_commands_itself(string command, string expected)
     {
         Assert.Equal(expected, await admin.Execute(command));
