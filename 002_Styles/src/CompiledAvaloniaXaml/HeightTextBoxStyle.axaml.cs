@@ -154,7 +154,7 @@ namespace CompiledAvaloniaXaml
             var resources = new ResourceDictionary();
             // Deferred, so the drawing is built only when first looked up, using the same service
             // provider as the templates.
-            resources.AddDeferred("FileDrawingImage", XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(IconFileTextBoxTemplates.Build_1, serviceProvider));
+            resources.AddDeferred("FileDrawingImage", XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<object>(IconFileTextBoxTemplates.BuildFileDrawingImage, serviceProvider));
             // This replaces the whole resource dictionary of the passed-in collection, so any
             // resources already on it are dropped; the file icon resource must be in place before
             // the button template below looks it up.
@@ -164,7 +164,7 @@ namespace CompiledAvaloniaXaml
                 Setters =
                 {
                     new Setter{Property=InputElement.CursorProperty,Value=new Cursor(StandardCursorType.Arrow)},
-                    new Setter{Property=TemplatedControl.TemplateProperty,Value=new ControlTemplate{TargetType=typeof(ToggleButton),Content=XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(IconFileTextBoxTemplates.Build_2, serviceProvider)}},
+                    new Setter{Property=TemplatedControl.TemplateProperty,Value=new ControlTemplate{TargetType=typeof(ToggleButton),Content=XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(IconFileTextBoxTemplates.BuildFileBoxButtonTemplate, serviceProvider)}},
                 }
             });
             // This is a file-path box. Its vertical padding is two units instead of four, which
@@ -198,7 +198,7 @@ namespace CompiledAvaloniaXaml
                     {
                         Setters =
                         {
-                            new Setter{Property=TextBox.InnerRightContentProperty,Value=new Template{Content=XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(IconFileTextBoxTemplates.Build_3, serviceProvider)}},
+                            new Setter{Property=TextBox.InnerRightContentProperty,Value=new Template{Content=XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(IconFileTextBoxTemplates.BuildFileButton, serviceProvider)}},
                         }
                     },
                 }

@@ -17,7 +17,7 @@ namespace CompiledAvaloniaXaml
         /// <summary>
         /// The FileDrawingImage resource: a page with a folded corner.
         /// </summary>
-        public static object Build_1(IServiceProvider serviceProvider)
+        public static object BuildFileDrawingImage(IServiceProvider serviceProvider)
         {
             return new DrawingImage { Drawing = new GeometryDrawing { Brush = new ImmutableSolidColorBrush(4280710591), Geometry = Geometry.Parse("M 0,0 L 9,0 L 14,5 L 14,18 L 0,18 Z M 2,2 L 2,16 L 12,16 L 12,7 L 7,7 L 7,2 Z") } };
         }
@@ -25,7 +25,7 @@ namespace CompiledAvaloniaXaml
         /// <summary>
         /// The SimpleFileBoxButtonTheme template: the FileDrawingImage resource on a flat face.
         /// </summary>
-        public static object Build_2(IServiceProvider serviceProvider)
+        public static object BuildFileBoxButtonTemplate(IServiceProvider serviceProvider)
         {
             var icon = new Image { Width = 14, Height = 14, Source = (IImage?)new StaticResourceExtension("FileDrawingImage").ProvideValue(serviceProvider) };
             return new Border { Background = Brushes.Transparent, Padding = new Thickness(4, 0, 4, 0), Child = icon };
@@ -34,7 +34,7 @@ namespace CompiledAvaloniaXaml
         /// <summary>
         /// The inner right content of a file box: its file button.
         /// </summary>
-        public static object Build_3(IServiceProvider serviceProvider)
+        public static object BuildFileButton(IServiceProvider serviceProvider)
         {
             var button = CommandButton();
             button.Classes.Add("SimpleFileBoxButtonTheme");

@@ -37,9 +37,9 @@ public class IndexToBooleanConverter : IValueConverter
     /// </summary>
     public object ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
     {
-        if (value is bool boolen)
+        if (value is bool isChecked)
         {
-            if (boolen)
+            if (isChecked)
             {
                 if (parameter is string index && int.TryParse(index, out int result))
                 {

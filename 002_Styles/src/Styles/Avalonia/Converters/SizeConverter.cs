@@ -46,9 +46,9 @@ public class SizeConverter : global::Avalonia.Data.Converters.IValueConverter
         {
             // Round-tripping through text accepts numbers and numeric strings; anything unparsable
             // returns UnsetValue.
-            if (double.TryParse(value.ToString(), out double longValue))
+            if (double.TryParse(value.ToString(), out double size))
             {
-                return StringSize(longValue);
+                return StringSize(size);
             }
         }
 
