@@ -53,8 +53,8 @@ namespace CompiledAvaloniaXaml {
             context.PushParent (styles);
             // Add order matters. A later style overrides an earlier one of equal specificity, so
             // the includes rank below the Menu style that follows them.
-            styles.Add ((IStyle)BuildMenuStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildMenuStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildMenuStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildMenuStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             var menuStyle = new Style { Selector = Selectors.OfType (null, typeof (Menu)) };
             menuStyle.Setters.Add (new Setter (TemplatedControl.TemplateProperty, CreateTemplate (&MenuTemplateClosure.Build, context)));
             styles.Add (menuStyle);
@@ -108,8 +108,8 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, TreeViewResources.Singleton, "avares://Styles.Avalonia/Styles/TreeView/TreeViewStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildTreeViewStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildTreeViewStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTreeViewStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTreeViewStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -125,10 +125,10 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, ButtonResources.Singleton, "avares://Styles.Avalonia/Styles/Button/ButtonStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildButtonStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildButtonStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildButtonStyleInclude3 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildButtonStyleInclude4 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildButtonStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildButtonStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildButtonStyleInclude3 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildButtonStyleInclude4 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -168,8 +168,8 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, ComboBoxResources.Singleton, "avares://Styles.Avalonia/Styles/ComboBox/ComboBoxStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildComboBoxStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildComboBoxStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildComboBoxStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildComboBoxStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -185,13 +185,13 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, TextBoxResources.Singleton, "avares://Styles.Avalonia/Styles/TextBox/TextBoxStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildTextBoxStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTextBoxStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             // Each text box include is added in the listed order. Later sets override the earlier
             // ones where their selectors tie on specificity.
-            styles.Add ((IStyle)BuildHeightTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildInputTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildIconFileTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildTextBoxStyleInclude5 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildHeightTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildInputTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildIconFileTextBoxStyles (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTextBoxStyleInclude5 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -256,7 +256,7 @@ namespace CompiledAvaloniaXaml {
             styles.Add (checkBoxStyle);
             // This include is added after the CheckBox style. Setters of equal specificity in it
             // therefore win over those above, because later styles take precedence.
-            styles.Add ((IStyle)BuildCheckBoxStyleInclude (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildCheckBoxStyleInclude (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -272,8 +272,8 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, TabControlResources.Singleton, "avares://Styles.Avalonia/Styles/TabControl/TabControlStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildTabControlStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildTabControlStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTabControlStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildTabControlStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -289,9 +289,9 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, DataGridResources.Singleton, "avares://Styles.Avalonia/Styles/DataGrid/DataGridStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildDataGridStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildDataGridStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
-            styles.Add ((IStyle)BuildDataGridStyleInclude3 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildDataGridStyleInclude1 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildDataGridStyleInclude2 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildDataGridStyleInclude3 (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }
@@ -307,7 +307,7 @@ namespace CompiledAvaloniaXaml {
         {
             var context = CreateContext (serviceProvider, styles, ListBoxResources.Singleton, "avares://Styles.Avalonia/Styles/ListBox/ListBoxStyle.axaml");
             context.PushParent (styles);
-            styles.Add ((IStyle)BuildListBoxStyleInclude (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
+            styles.Add (BuildListBoxStyleInclude (XamlIlRuntimeHelpers.CreateRootServiceProviderV3 (context)));
             context.PopParent ();
             context.AvaloniaNameScope.Complete ();
         }

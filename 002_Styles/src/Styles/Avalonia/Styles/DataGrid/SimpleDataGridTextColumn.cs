@@ -23,8 +23,8 @@ public class SimpleDataGridTextColumn : DataGridTextColumn
     /// </summary>
     protected override Control GenerateEditingElementDirect(DataGridCell cell, object dataItem)
     {
-        Control element = (TextBox)base.GenerateEditingElementDirect(cell, dataItem);
-        ((TextBox)element).Classes.Add("DataGridTextBoxStyle");
-        return element;
+        var textBox = (TextBox)base.GenerateEditingElementDirect(cell, dataItem);
+        textBox.Classes.Add("DataGridTextBoxStyle");
+        return textBox;
     }
 }
