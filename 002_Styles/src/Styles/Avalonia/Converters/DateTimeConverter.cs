@@ -46,13 +46,8 @@ public class DateTimeConverter : IValueConverter
     /// </summary>
     private static DateTime GetDateTime(long timeStamp)
     {
-        DateTime dt = new DateTime(1970, 1, 1,
-            0, 0, 0, DateTimeKind.Utc);
-        // Milliseconds to ticks (100 ns each); for example, 1500 ms gives 15,000,000 ticks, which
-        // is 1.5 s.
-        long time = timeStamp * 1000 * 10;
-        TimeSpan toNow = new TimeSpan(time);
+        TimeSpan toNow = new TimeSpan(timeStamp * TimeSpan.TicksPerMillisecond);
         //将指定的时间转换为另一个时区中的等效时间。
-        return TimeZoneInfo.ConvertTime(dt.Add(toNow), TimeZoneInfo.Local);
+        return TimeZoneInfo.ConvertTime(DateTime.UnixEpoch.Add(toNow), TimeZoneInfo.Local);
     }
 }
