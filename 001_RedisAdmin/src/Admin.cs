@@ -66,8 +66,7 @@ namespace RedisAdmin
             _host = host;
             _port = port;
 
-            ConfigurationOptions configurationOptions;
-            configurationOptions = ConfigurationOptions.Parse(string.Format("{0}:{1}", host, port));
+            ConfigurationOptions configurationOptions = ConfigurationOptions.Parse(string.Format("{0}:{1}", host, port));
 
             if (!string.IsNullOrEmpty(username))
             {
@@ -172,8 +171,8 @@ namespace RedisAdmin
                 var parts = new List<string>();
                 // Each counter only grows while the other kind of quote is closed, so a single
                 // quote inside double quotes (or the reverse) is plain text.
-                var t1 = 0; // if t1 is odd and nonzero, we're inside single-quotes
-                var t2 = 0; // if t2 is odd and nonzero, we're inside double-quotes
+                var singleQuotes = 0; // if singleQuotes is odd, we're inside single-quotes
+                var doubleQuotes = 0; // if doubleQuotes is odd, we're inside double-quotes
                 var start = 0; // start of the current token
                 // Hand-rolled tokenizer: splits on spaces outside quotes, and a quoted run becomes
                 // one token that keeps its quotes until the argument loop below strips them. For
@@ -183,29 +182,29 @@ namespace RedisAdmin
                 { // current character is command[i], and parsed tokens have so far consumed command[0..i)
                     if (command[i] == '\"')
                     {
-                        if ((t1 % 2) == 0)
+                        if ((singleQuotes % 2) == 0)
                         { // count quotes
-                            t2++;
+                            doubleQuotes++;
                             // An even count means this quote closes the token, so the slice from
                             // start through i, quotes included, is taken as one part.
-                            if ((t2 % 2) == 0)
+                            if ((doubleQuotes % 2) == 0)
                                 parts.Add(command.Substring(start, i - start + 1));
                             start = i; // start a new token
                         }
                     }
                     else if (command[i] == '\'')
                     {
-                        if ((t2 % 2) == 0)
+                        if ((doubleQuotes % 2) == 0)
                         {
-                            t1++;
-                            if ((t1 % 2) == 0)
+                            singleQuotes++;
+                            if ((singleQuotes % 2) == 0)
                                 parts.Add(command.Substring(start, i - start + 1));
                             start = i;
                         }
                     }
                     else if (command[i] == ' ' || i == command.Length - 1)
                     {
-                        if ((t1 % 2) == 0 && (t2 % 2) == 0)
+                        if ((singleQuotes % 2) == 0 && (doubleQuotes % 2) == 0)
                         { // if we're not in quotes (left or right)
                             // Skip leading spaces and the quote that closed the previous token so
                             // it does not leak into the next bare word.
@@ -236,7 +235,7 @@ namespace RedisAdmin
 
                 // An odd count at the end means a quote was never closed; an error result is
                 // returned instead of sending a partial command.
-                if ((t1 % 2) != 0 || (t2 % 2) != 0)
+                if ((singleQuotes % 2) != 0 || (doubleQuotes % 2) != 0)
                 { // if we're still inside one type of quote in the end
                     return Task.FromResult(RedisResult.Create(new RedisValue("ERR grammatical error"), ResultType.Error));
                 }
@@ -338,30 +337,30 @@ namespace RedisAdmin
             RedisResult redisResult = await _execute("CONFIG GET slowlog-max-len");
             if (redisResult.Resp2Type == ResultType.MultiBulk)
             {
-                RedisResult[] log0 = (RedisResult[])redisResult;
-                if (log0 != null && log0.Length == 2)
+                RedisResult[] maxLenReply = (RedisResult[])redisResult;
+                if (maxLenReply != null && maxLenReply.Length == 2)
                 {
                     // The max length is read first; the second setting is asked for only if the
                     // first reply had the expected shape.
-                    slowLogMaxLen = (long)log0[1];
-                    RedisResult redisResult1 = await _execute("CONFIG GET slowlog-log-slower-than");
-                    if (redisResult1.Resp2Type == ResultType.MultiBulk)
+                    slowLogMaxLen = (long)maxLenReply[1];
+                    RedisResult slowerThanResult = await _execute("CONFIG GET slowlog-log-slower-than");
+                    if (slowerThanResult.Resp2Type == ResultType.MultiBulk)
                     {
-                        RedisResult[] log01 = (RedisResult[])redisResult1;
-                        if (log01 != null && log01.Length == 2)
+                        RedisResult[] slowerThanReply = (RedisResult[])slowerThanResult;
+                        if (slowerThanReply != null && slowerThanReply.Length == 2)
                         {
-                            slowLogLogSlowerThan = (long)log01[1];
+                            slowLogLogSlowerThan = (long)slowerThanReply[1];
 
                         }
                     }
                 }
             }
-            return (SlowLogMaxLen:slowLogMaxLen,SlowLogLogSlowerThan:slowLogLogSlowerThan);
+            return (slowLogMaxLen, slowLogLogSlowerThan);
         }
 
         public async Task<List<SlowLog>> GetSlowLogs(Int32 count = 0)
         {
-            List<SlowLog> slowLogViewModels = new List<SlowLog>();
+            List<SlowLog> slowLogs = new List<SlowLog>();
             string command = count <= 0 ? "slowlog get" : $"slowlog get {count}";
 
             RedisResult redisResult = await _execute(command);
@@ -376,25 +375,25 @@ namespace RedisAdmin
                         {
                             if (log.Resp2Type == ResultType.MultiBulk)
                             {
-                                RedisResult[] log0 = (RedisResult[])log;
-                                if (log0 != null)
+                                RedisResult[] fields = (RedisResult[])log;
+                                if (fields != null)
                                 {
-                                    SlowLog slowLogViewModel = new SlowLog
+                                    SlowLog slowLog = new SlowLog
                                     {
-                                        Id = (long)log0[0],
-                                        UnixTimestamp = (long)log0[1] * 1000,
-                                        ExecTime = (long)log0[2],
+                                        Id = (long)fields[0],
+                                        UnixTimestamp = (long)fields[1] * 1000,
+                                        ExecTime = (long)fields[2],
                                     };
 
                                     StringBuilder cmd = new StringBuilder();
-                                    if (log0[3].Resp2Type == ResultType.MultiBulk)
+                                    if (fields[3].Resp2Type == ResultType.MultiBulk)
                                     {
-                                        RedisResult[] log00 = (RedisResult[])log0[3];
-                                        if (log00 != null)
+                                        RedisResult[] commandArgs = (RedisResult[])fields[3];
+                                        if (commandArgs != null)
                                         {
-                                            foreach (RedisResult args in log00)
+                                            foreach (RedisResult arg in commandArgs)
                                             {
-                                                string str = $"{args}";
+                                                string str = $"{arg}";
                                                 // Arguments containing a space are single-quoted so
                                                 // the rebuilt command can be read back.
                                                 if (str.Contains(" "))
@@ -409,22 +408,20 @@ namespace RedisAdmin
                                         }
                                     }
 
-                                    slowLogViewModel.Command = cmd.ToString().Trim();
+                                    slowLog.Command = cmd.ToString().Trim();
                                     // Client address and name appear only on servers that send
                                     // more than four fields per entry.
-                                    if (log0.Length >= 5)
+                                    if (fields.Length >= 5)
                                     {
-                                        string clientHost = (string)log0[4];
-                                        slowLogViewModel.ClientHost = clientHost;
+                                        slowLog.ClientHost = (string)fields[4];
                                     }
 
-                                    if (log0.Length >= 6)
+                                    if (fields.Length >= 6)
                                     {
-                                        string clientName = (string)log0[5];
-                                        slowLogViewModel.ClientName = clientName;
+                                        slowLog.ClientName = (string)fields[5];
                                     }
 
-                                    slowLogViewModels.Add(slowLogViewModel);
+                                    slowLogs.Add(slowLog);
                                 }
                             }
                         }
@@ -432,7 +429,7 @@ namespace RedisAdmin
                 }
             }
             
-            return slowLogViewModels;
+            return slowLogs;
         }
 
         public IGrouping<string, KeyValuePair<string, string>>[] ServerInfo(String section = null)
@@ -738,9 +735,7 @@ namespace RedisAdmin
 
         public Int64 TotalStreamItems(Int32 dbNumber, byte[] key)
         {
-            IDatabase idb = _redis.GetDatabase(dbNumber);
-            StreamInfo streamInfo= idb.StreamInfo(key);
-            return streamInfo.Length;
+            return _redis.GetDatabase(dbNumber).StreamInfo(key).Length;
         }
 
 
@@ -822,11 +817,11 @@ namespace RedisAdmin
             IDatabase idb=_redis.GetDatabase(dbNumber);
 
             // Retrieve a page of keys
-            var taskIterableKeys = server.Keys(dbNumber, pattern, pageSize, cursor);
+            var scannedKeys = server.Keys(dbNumber, pattern, pageSize, cursor);
             Int64 nextCursor = -1;
             Boolean enough = false;
-            IScanningCursor scanningCursor = taskIterableKeys as IScanningCursor;
-            foreach (var key in taskIterableKeys)
+            IScanningCursor scanningCursor = scannedKeys as IScanningCursor;
+            foreach (var key in scannedKeys)
             {
                 // The library fetches further pages lazily, and the cursor changes only when a new
                 // server batch starts. The page is checked only at those batch borders, so a whole
@@ -856,8 +851,7 @@ namespace RedisAdmin
             Int32 i = 0;
             foreach (var key in redisKeys) // Create task for each key to lookup its type
             {
-                Task<RedisType> task = ib.KeyTypeAsync(key);
-                tasks[i++] = task;
+                tasks[i++] = ib.KeyTypeAsync(key);
             }
             ib.Execute();
             ib.WaitAll();
@@ -867,8 +861,7 @@ namespace RedisAdmin
             i = count; // Wait until we have all the results back and add them to our dictionary
             foreach (var task in tasks)
             {
-                RedisType redisType = task.Result;
-                outKeys[i].Type=(KeyType)redisType;
+                outKeys[i].Type=(KeyType)task.Result;
                 i++;
             }
             
@@ -1188,8 +1181,7 @@ namespace RedisAdmin
 
                 if (newValue.Length > 0)
                 {
-                    var result = idb.SortedSetScore(key, newValue).HasValue;
-                    if (result)
+                    if (idb.SortedSetScore(key, newValue).HasValue)
                     {
                         return false;
                     }
@@ -1360,11 +1352,8 @@ namespace RedisAdmin
             }
             LuaScript script=LuaScript.Prepare(luaScript);
             LoadedLuaScript loadedLuaScript = script.Load(server);
-            byte[] hash = loadedLuaScript.Hash;
             // The script hash is shown as uppercase hex.
-            String sha1 = string.Concat(hash.Select(b => b.ToString("X2")));
-
-            return sha1;
+            return string.Concat(loadedLuaScript.Hash.Select(b => b.ToString("X2")));
         }
 
         public String EvalSha(Int32 dbNumber, string hash, String[] keys, String[] args)
