@@ -24,8 +24,7 @@ public class DateTimeConverter : IValueConverter
             // Negative timestamps fall through and show "-".
             if (timeStamp >= 0)
             {
-                var dateTime = GetDateTime(timeStamp);
-                return dateTime.ToString(defaultFormat);
+                return GetDateTime(timeStamp).ToString(defaultFormat);
             }
         }
         else if (value is DateTime dateTime)
